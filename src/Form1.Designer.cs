@@ -477,8 +477,8 @@ namespace TBackupGUI
                                                                             mediaId);
              
             DorvoNoJob DeleteJob = new DorvoNoAsyncDeleteJob(settings, isPreviewMode);
-            DeleteJob.ExecuteJob();
             DeleteJob.Report += new DorvoNoJobProgressEventHandler(job_Report);
+            DeleteJob.ExecuteJob();
 
         }
 
@@ -496,8 +496,8 @@ namespace TBackupGUI
                                                                                 Convert.ToInt32(listViewMedia.SelectedItems[0].SubItems[0].Text),
                                                                                 Globals.MissingFile);
                 DorvoNoJob RestoreJob = new AsyncRestoreJob(settings);
-                RestoreJob.ExecuteJob();
                 RestoreJob.Report += new DorvoNoJobProgressEventHandler(job_Report);
+                RestoreJob.ExecuteJob();
             }
         }
 

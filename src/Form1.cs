@@ -371,11 +371,9 @@ namespace TBackupGUI
         private void checkConsistenceToolStripMenuItem_Click(object sender, EventArgs e)
         {
             TBackup.CheckConsistenceAsynchron newCheck = new TBackup.CheckConsistenceAsynchron(this.connectedDBFile.DBFilePath, Globals.MissingFile);
-            // Handlers are attached after Run starts, so events raised before they are attached
-            // are not shown.
-            newCheck.Run();
             newCheck.SingleFileChecked += new TBackup.FileConsistenceCheckFinishedEventHandler(checkJob_SingleFileChecked);
             newCheck.CheckFinished += new EventHandler(checkJob_CheckFinished);
+            newCheck.Run();
         }
 
 

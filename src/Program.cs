@@ -26,6 +26,7 @@ namespace TBackupGUI
                 Globals.SetBadCopyFile(Properties.Settings.Default.BadFileList);
                 Globals.SetBadScanFile(Properties.Settings.Default.BadScanList);
                 Globals.SetMissingFile(Properties.Settings.Default.MissingFileList);
+                Globals.SleepAfterBytesTime = Convert.ToInt32(Properties.Settings.Default.SleepAfterBytesTimes);
                 // Registered before Run so the exit gets logged.
                 Application.ApplicationExit += new EventHandler(Program.Application_ApplicationExit);
                 Application.EnableVisualStyles();

@@ -1,0 +1,27 @@
+namespace TBackupGUI
+{
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The program's name and version, as the assembly holds them.
+    /// </summary>
+    public class TBackupAboutBox : Form
+    {
+        public TBackupAboutBox()
+        {
+            Label labelProduct = new Label { AutoSize = true, Location = new Point(12, 12), Text = Application.ProductName + "\nVersion " + Application.ProductVersion };
+            Button okButton = new Button { DialogResult = DialogResult.OK, Location = new Point(109, 60), Text = "OK" };
+            base.Controls.Add(labelProduct);
+            base.Controls.Add(okButton);
+            base.AcceptButton = okButton;
+            base.ClientSize = new Size(196, 95);
+            base.FormBorderStyle = FormBorderStyle.FixedDialog;
+            base.MaximizeBox = false;
+            base.MinimizeBox = false;
+            base.ShowInTaskbar = false;
+            base.StartPosition = FormStartPosition.CenterParent;
+            this.Text = "About " + Application.ProductName;
+        }
+    }
+}
