@@ -1,16 +1,20 @@
 namespace TBackupGUI
 {
+    using System;
     using System.Drawing;
+    using System.Reflection;
     using System.Windows.Forms;
 
     /// <summary>
-    /// The program's name and version, as the assembly holds them.
+    /// The program's name and version, as its assembly holds them.
     /// </summary>
     public class TBackupAboutBox : Form
     {
         public TBackupAboutBox()
         {
-            Label labelProduct = new Label { AutoSize = true, Location = new Point(12, 12), Text = Application.ProductName + "\nVersion " + Application.ProductVersion };
+            Assembly assembly = typeof(TBackupAboutBox).Assembly;
+            string product = ((AssemblyProductAttribute) Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute))).Product;
+            Label labelProduct = new Label { AutoSize = true, Location = new Point(12, 12), Text = product + "\nVersion " + assembly.GetName().Version };
             Button okButton = new Button { DialogResult = DialogResult.OK, Location = new Point(109, 60), Text = "OK" };
             base.Controls.Add(labelProduct);
             base.Controls.Add(okButton);
@@ -21,7 +25,7 @@ namespace TBackupGUI
             base.MinimizeBox = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "About " + Application.ProductName;
+            this.Text = "About " + product;
         }
     }
 }

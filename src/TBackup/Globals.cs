@@ -19,7 +19,7 @@ namespace TBackup
         /// <summary>
         /// Milliseconds that a copy pauses after SleepAfterBytes bytes.
         /// </summary>
-        public static int SleepAfterBytesTime = 2000;
+        public static int SleepAfterBytesTime;
 
         public static long SleepAfterBytes = 4L * 1024 * 1024 * 1024;
 
