@@ -15,11 +15,11 @@ namespace TBackupGUI
             Assembly assembly = typeof(TBackupAboutBox).Assembly;
             string product = ((AssemblyProductAttribute) Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute))).Product;
             Label labelProduct = new Label { AutoSize = true, Location = new Point(12, 12), Text = product + "\nVersion " + assembly.GetName().Version };
-            Button okButton = new Button { DialogResult = DialogResult.OK, Location = new Point(109, 60), Text = "OK" };
+            Button okButton = new Button { DialogResult = DialogResult.OK, Location = new Point(173, 60), Text = "OK" };
             base.Controls.Add(labelProduct);
             base.Controls.Add(okButton);
             base.AcceptButton = okButton;
-            base.ClientSize = new Size(196, 95);
+            base.ClientSize = new Size(260, 95);
             base.FormBorderStyle = FormBorderStyle.FixedDialog;
             base.MaximizeBox = false;
             base.MinimizeBox = false;

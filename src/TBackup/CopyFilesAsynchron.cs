@@ -121,7 +121,7 @@ namespace TBackup
                 .Select(Path.GetFileName)
                 .Where(name => DateTime.TryParseExact(name, TimedFolderFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
                 .OrderBy(name => name).LastOrDefault();
-            return Path.Combine(this.medium.RootPath, last ?? DateTime.Now.ToString(TimedFolderFormat));
+            return Path.Combine(this.medium.RootPath, last ?? DateTime.Now.ToString(TimedFolderFormat, CultureInfo.InvariantCulture));
         }
     }
 }
