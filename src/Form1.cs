@@ -401,7 +401,7 @@ namespace TBackupGUI
                 // Sizes are summed as decimal to avoid overflow over many files; the result is
                 // converted to MB, e.g. 3145728 bytes gives 3 MB.
                 bytesToClear = connectedDBFile.GetOutdatedFiles(mItem.ID).Sum(file => Convert.ToDecimal(file.Size));
-                listBox1.Items.Add(string.Format("Outdatedfilesize: {0} on Media {1} MB",
+                listBox1.Items.Add(string.Format("Outdatedfilesize: {0} MB on Media {1}",
                     (bytesToClear / 1024 / 1024).ToString(), 
                     mItem.Name));
             }

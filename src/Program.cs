@@ -37,7 +37,7 @@ namespace TBackupGUI
             {
                 // Only the message is logged, not the stack trace.
                 Logger.Log(LogEintragTyp.Error, exception.Message);
-                MessageBox.Show("Anwendungsfehler", "Schwerer Fehler in der Anwendung, siehe Logfile", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Schwerer Fehler in der Anwendung, siehe Logfile", "Anwendungsfehler", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
     }
