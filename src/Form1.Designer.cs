@@ -486,7 +486,7 @@ namespace TBackupGUI
         {
             DialogResult result = MessageBox.Show("Do you really want to restore?",
                                                     "Restore Media Nr. " + 
-                                                    Convert.ToInt32(listViewMedia.SelectedItems[0].SubItems[0].Text).ToString(),
+                                                    listViewMedia.SelectedItems[0].SubItems[0].Text,
                                                     MessageBoxButtons.YesNo,
                                                     MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
@@ -593,7 +593,7 @@ namespace TBackupGUI
         {
             if (CopyJobIsRunning == false)
             {
-                if (Convert.ToBoolean(connectedDBFile.GetMediumByID(MediaId).IsFull) == false)
+                if (connectedDBFile.GetMediumByID(MediaId).IsFull == false)
                 {
                     this.toolStripProgressBar1.Value = 0;
                     this.listBox1.Items.Add("Start copy: " + DestinationPath);

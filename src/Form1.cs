@@ -37,7 +37,7 @@ namespace TBackupGUI
                 // Args index 0 is the executable, so index 1 is the database path; a missing index
                 // 1 throws IndexOutOfRangeException, which the catch below treats as a normal
                 // start without arguments.
-                string DBToConnect = System.Environment.GetCommandLineArgs()[1].ToString();
+                string DBToConnect = System.Environment.GetCommandLineArgs()[1];
                 if (System.IO.File.Exists(DBToConnect))
                 {
                     SetDBConnection(DBToConnect);
@@ -165,11 +165,11 @@ namespace TBackupGUI
                 // Example: 5368709120 free bytes / 1024 / 1024 gives 5120 MB. A result of 0 is
                 // shown as "not available", so a medium with less than 1 MB free looks the same as
                 // an unreachable one.
-                if (Convert.ToBoolean(medium.IsFull) == false)
+                if (medium.IsFull == false)
                 {
                     tmpListViewItem.BackColor = Color.LawnGreen;
 
-                    Int64 FreeSpace = Convert.ToInt64(DorvoNoEF.NetworkSpace.FreeSpace(medium.RootPath) / 1024 / 1024);
+                    Int64 FreeSpace = DorvoNoEF.NetworkSpace.FreeSpace(medium.RootPath) / 1024 / 1024;
                     if (FreeSpace == 0)
                         tmpListViewItem.SubItems.Add("not available");
                     else
